@@ -139,6 +139,31 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 
+	// The TipPlane's Start button: Level mode waits behind it, paused.
+	public void ClickStart()
+	{
+		IsGamePause = false;
+		Time.timeScale = 1;
+		TipPlane.SetActive(false);
+		GamePlane.gameObject.SetActive(true);
+		ActionCamera.SetActive(true);
+		EasyTouchControlsCanvas.enabled = true;
+	}
+
+	public void ClickHome()
+	{
+		Time.timeScale = 1;
+		Application.LoadLevel(0);
+	}
+
+	// Restart and Next: the loading scene plays the level in PlayerPrefs "CurLevel", which NextLevel has
+	// already moved on.
+	public void LoadCurLevel()
+	{
+		Time.timeScale = 1;
+		Application.LoadLevel(2);
+	}
+
 	void GameOver()
 	{
 		gameOver = true;

@@ -138,9 +138,9 @@ namespace Assets.Scripts.SWAT
 				return;
 			float dis = 0;
 			dis = Vector3.Distance(player.position, transform.position);
-			// Active enemies re-check range every frame, while Passive ones react only when hit,
-			// through CheckDis.
-			if (Pattern == AttackPattern.Active) {
+			// Active enemies re-check range every frame while they walk or idle, while Passive ones
+			// react only when hit, through CheckDis.
+			if (Pattern == AttackPattern.Active && (CurrentState == EnemyStates.Walk || CurrentState == EnemyStates.Idle)) {
 				if(dis < AttackRadius)
 				{
 					SetState(EnemyStates.Shoot);
