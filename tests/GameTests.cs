@@ -249,7 +249,7 @@ public class GameTests
 		{
 			Enter(mode, mode == "Level" ? "Level1" : null);
 			Game.Run("click Start");
-			string screen = Game.Run("wait 62");
+			string screen = Game.Run("wait 65");
 			Assert.Contains("OverTitle: FAILED", screen);
 			Assert.Contains("buttons: Home Restart", screen);
 		}

@@ -109,10 +109,18 @@ namespace UnityEngine
 					}
 		}
 
+		// As in the engine, a script's exception is logged and the frame goes on.
 		static void Invoke(MonoBehaviour behaviour, string method)
 		{
 			MethodInfo info = behaviour.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-			info?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, null, null);
+			try
+			{
+				info?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, null, null);
+			}
+			catch(Exception e)
+			{
+				Debug.Log(behaviour.GetType().Name + "." + method + ": " + e.Message);
+			}
 		}
 
 		static void DestroyNow(GameObject target)

@@ -6,9 +6,7 @@ namespace UnityEngine
 {
 	public struct Vector3
 	{
-		public float x;
-		public float y;
-		public float z;
+		public float x, y, z;
 
 		public Vector3(float x, float y, float z)
 		{
@@ -66,10 +64,7 @@ namespace UnityEngine
 
 	public struct Quaternion
 	{
-		public float x;
-		public float y;
-		public float z;
-		public float w;
+		public float x, y, z, w;
 
 		public Quaternion(float x, float y, float z, float w)
 		{
