@@ -69,7 +69,8 @@ namespace UnityEngine
 		// A name, or a path of names such as "UI Root/Page1/Level2/Num"; active objects only.
 		public static GameObject Find(string name)
 		{
-			return Engine.Objects.FirstOrDefault(go => go.activeInHierarchy && go.transform.EndsWith(name.Split('/')));
+			string[] names = name.Split('/');
+			return Engine.Objects.FirstOrDefault(go => go.activeInHierarchy && go.transform.EndsWith(names));
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag)
