@@ -37,7 +37,6 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
-			Time.unscaledDeltaTime = 1 / 30f;
 			Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Input.down = Input.next;

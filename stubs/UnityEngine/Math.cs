@@ -168,7 +168,7 @@ namespace UnityEngine
 	{
 		public static float time;
 		public static float deltaTime;
-		public static float unscaledDeltaTime;
+		public static float unscaledDeltaTime = 1 / 30f;
 		public static float timeScale = 1;
 	}
 }

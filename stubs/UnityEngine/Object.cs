@@ -85,9 +85,8 @@ namespace UnityEngine
 			root.name += "(Clone)";
 			root.transform.position = position;
 			root.transform.rotation = rotation;
-			if(!Engine.Building)
-				foreach(MonoBehaviour behaviour in copies.Values.OfType<MonoBehaviour>())
-					Engine.Awake(behaviour);
+			foreach(MonoBehaviour behaviour in copies.Values.OfType<MonoBehaviour>())
+				Engine.Awake(behaviour);
 			return root;
 		}
 	}
