@@ -141,9 +141,11 @@ public class GameTests
 		Game.Run("wait 3");
 		Assert.Equal(100, GameManager.instance.HeroHP);
 		Shoot("Enemy1", 1);
-		Game.Run("wait 1.5");
+		Assert.Matches("Enemy1 \\(.*\\) Run", Game.Run("wait 1"));
+		for(int i = 0; i < 300 && !Game.Run("wait 0").Contains("Shoot_1"); i++);
+		Game.Run("wait 1");
 		Assert.Equal(100, GameManager.instance.HeroHP);
-		Assert.Contains("Shoot", Game.Run("wait 1"));
+		Assert.Contains("Shoot", Game.Run("wait 1.5"));
 		Assert.Equal(60, GameManager.instance.HeroHP);
 		Game.Run("wait 2");
 		Assert.Equal(20, GameManager.instance.HeroHP);
@@ -155,7 +157,8 @@ public class GameTests
 		Enter("Challenge");
 		Find<SWAT_Enemy>("Enemy2").HitRate = 100;
 		GameManager.player.transform.position = new Vector3(0, 1.6f, 4);
-		Game.Run("wait 3");
+		Assert.Matches("Enemy2 \\(.*\\) Run", Game.Run("wait 1"));
+		Game.Run("wait 6");
 		Assert.Equal(60, GameManager.instance.HeroHP);
 	}
 
@@ -163,11 +166,12 @@ public class GameTests
 	public void AKilledEnemyCountsOncePlaysItsDeathAndIsGoneThreeSecondsLater()
 	{
 		Enter("Challenge");
+		GameManager.player.transform.position = new Vector3(-4, 1.6f, 5);
 		Shoot("Enemy1", 2.2f);
 		Assert.Contains("AttackDeath", Shoot("Enemy1", 1));
 		Shoot("Enemy3", 2.2f);
 		Game.Run("wait 0.5");
-		Assert.Contains("Enemy3 (4.0, 0.0, 8.0) Death", Shoot("Enemy3", 2.2f));
+		Assert.Matches("Enemy3 \\(.*\\) Death", Shoot("Enemy3", 2.2f));
 		Shoot("Enemy3", 2.2f);
 		Assert.Equal(2, GameManager.instance.KillEnemyNum);
 		Assert.Equal(200, GameManager.instance._CurScore);

@@ -86,7 +86,8 @@ namespace Assets.Scripts.SWAT
 					timethink = Random.Range(100, 300);
 					targetPosition = SpawnPos + new Vector3(Random.Range(-WalkRadius, WalkRadius), 0, Random.Range(-WalkRadius, WalkRadius));
 					mAnimation.CrossFade("Walk", 0.3f);
-					LastDis = Vector3.Distance(mtrans.position, targetPosition);
+					// No step is taken yet, so the first stall check passes.
+					LastDis = float.MaxValue;
 					break;
 				case EnemyStates.Run:
 					switch (Pattern) {
@@ -106,7 +107,7 @@ namespace Assets.Scripts.SWAT
 						break;
 					}
 					mAnimation.CrossFade(CurrentState.ToString(), 0.3f);
-					LastDis = Vector3.Distance(mtrans.position, targetPosition);
+					LastDis = float.MaxValue;
 
 					break;
 				case EnemyStates.Shoot:
@@ -163,9 +164,9 @@ namespace Assets.Scripts.SWAT
 					break;
 				case EnemyStates.Walk:
 					float dis2 = Vector3.Distance(mtrans.position, targetPosition);
-					// Ends the walk on timeout or when it closes less than 0.01 in a frame, which
-					// covers both arriving and being blocked.
-					if(timethink <= 0 || LastDis - dis2 < 0.01F)
+					// Ends the walk on timeout or when it closes less than half a step in a frame,
+					// which covers both arriving and being blocked.
+					if(timethink <= 0 || LastDis - dis2 < Time.deltaTime * MoveSpeed / 2)
 					{
 						SetState(EnemyStates.Idle);
 					}
@@ -181,7 +182,7 @@ namespace Assets.Scripts.SWAT
 					float dis3 = Vector3.Distance(mtrans.position, targetPosition);
 					// Once the run stalls, Active and Passive enemies open fire, and None goes
 					// idle.
-					if(LastDis -dis3 < 0.01F)
+					if(LastDis -dis3 < Time.deltaTime * MoveSpeed / 2)
 					{
 						switch(Pattern)
 						{
@@ -202,8 +203,8 @@ namespace Assets.Scripts.SWAT
 					break;
 				case EnemyStates.Shoot:
 					Rotate();
-					// Fires when the interval runs out or when standing on the target point.
-					if(ShootTime <= 0 || Vector3.Distance(targetPosition, transform.position) < 0.1F)
+					// Fires each time the interval runs out.
+					if(ShootTime <= 0)
 					{
 						Shoot();
 					}
@@ -304,6 +305,7 @@ namespace Assets.Scripts.SWAT
 			g.AddComponent<AS_SoundOnHit>();
 
 			GameObject newGO = (GameObject)Instantiate(g, point, Quaternion.identity);
+			Destroy(g);
 			newGO.GetComponent<AS_SoundOnHit>().Sounds = ShootSounds;
 			
 			
