@@ -6,7 +6,6 @@ using UnityEngine;
 public class AudioManager : MonoBehaviour 
 {
 	AudioSource audioMgr;
-	AudioClip ac;
 	string curMusicName = string.Empty;
 	
 	private static AudioManager instance = null;
@@ -35,8 +34,7 @@ public class AudioManager : MonoBehaviour
 		// Asking for the track already playing does nothing, so it continues across scenes.
 		if(!fileName.Equals(curMusicName))
 		{
-			ac = Resources.Load("Audio/" + fileName)as AudioClip;
-			audioMgr.clip = ac;
+			audioMgr.clip = Resources.Load("Audio/" + fileName) as AudioClip;
 			audioMgr.Play();
 			curMusicName = fileName;
 		}

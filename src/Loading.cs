@@ -13,7 +13,7 @@ public class Loading : MonoBehaviour {
 		int randomIndex = Random.Range(0, Messages.Length);
 		for(int i = 0; i < Messages.Length; i++)
 		{
-			Messages[i].SetActive((i == randomIndex));
+			Messages[i].SetActive(i == randomIndex);
 		}
 		LoadGame();
 	}
@@ -26,11 +26,10 @@ public class Loading : MonoBehaviour {
 	IEnumerator StartLoading(int scene)
 	{
 		int displayProgress = 0;
-		int toProgress = 0;
+		int toProgress = 100;
 		AsyncOperation op = Application.LoadLevelAsync(scene);
 		// Holds the loaded scene back until the bar is full.
 		op.allowSceneActivation = false;
-		toProgress = 100;
 		// The bar advances 1% per frame and reaches 100% after 100 frames, whatever the real load
 		// progress.
 		while (displayProgress<toProgress)

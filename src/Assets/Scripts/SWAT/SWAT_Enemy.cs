@@ -137,8 +137,7 @@ namespace Assets.Scripts.SWAT
 			// Counters tick per frame, so this stops them while the game is paused.
 			if(Time.timeScale == 0)
 				return;
-			float dis = 0;
-			dis = Vector3.Distance(player.position, transform.position);
+			float dis = Vector3.Distance(player.position, transform.position);
 			// Active enemies re-check range every frame while they walk or idle, while Passive ones
 			// react only when hit, through CheckDis.
 			if (Pattern == AttackPattern.Active && (CurrentState == EnemyStates.Walk || CurrentState == EnemyStates.Idle)) {
@@ -272,8 +271,7 @@ namespace Assets.Scripts.SWAT
 
 		void CheckDis ()
 		{
-			float dis = 0;
-			dis = Vector3.Distance(player.position, transform.position);
+			float dis = Vector3.Distance(player.position, transform.position);
 			switch (Pattern) {
 			case AttackPattern.Active:
 				// Active enemies inside TrackRadius are handled by Update, so only farther ones
