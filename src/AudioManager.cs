@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class AudioManager : MonoBehaviour 
 {
-	AudioSource audioMgr;
+	AudioSource audioSource;
 	string curMusicName = string.Empty;
 	
 	private static AudioManager instance = null;
@@ -24,7 +24,7 @@ public class AudioManager : MonoBehaviour
 		else
 		{
 			instance = this;
-			audioMgr = GetComponent<AudioSource>();
+			audioSource = GetComponent<AudioSource>();
 		}
 		DontDestroyOnLoad(this.gameObject);
 	}
@@ -34,15 +34,15 @@ public class AudioManager : MonoBehaviour
 		// Asking for the track already playing does nothing, so it continues across scenes.
 		if(!fileName.Equals(curMusicName))
 		{
-			audioMgr.clip = Resources.Load("Audio/" + fileName) as AudioClip;
-			audioMgr.Play();
+			audioSource.clip = Resources.Load("Audio/" + fileName) as AudioClip;
+			audioSource.Play();
 			curMusicName = fileName;
 		}
 	}
 	
 	public void Stop()
 	{	
-		audioMgr.Stop();
+		audioSource.Stop();
 		// Clearing the name lets the same track start again.
 		curMusicName = string.Empty;
 	}

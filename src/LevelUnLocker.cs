@@ -54,21 +54,21 @@ public class LevelUnLocker : MonoBehaviour
 		EventDelegate.Remove(Page1.GetComponent<TweenPosition>().onFinished, OnFinished);
 
 		NextPage.SetActive(false);
-		TweenPosition tweener = Page1.GetComponent<TweenPosition>();
+		TweenPosition outgoing = Page1.GetComponent<TweenPosition>();
 		// The outgoing page slides 1272 units off screen, and the incoming one starts 0.5 s later.
-		tweener.from = new Vector3(-8,0,0);
-		tweener.to = new Vector3(-1280,0,0);
-		tweener.delay = 0;
-		tweener.enabled = true;
-		tweener.ResetToBeginning();
+		outgoing.from = new Vector3(-8,0,0);
+		outgoing.to = new Vector3(-1280,0,0);
+		outgoing.delay = 0;
+		outgoing.enabled = true;
+		outgoing.ResetToBeginning();
 
-		TweenPosition tweener2 = Page2.GetComponent<TweenPosition>();
-		tweener2.from = new Vector3(1280,0,0);
-		tweener2.to = new Vector3(-8,0,0);
-		tweener2.delay = 0.5F;
-		tweener2.enabled = true;
-		EventDelegate.Add(tweener2.onFinished, OnFinished);
-		tweener2.ResetToBeginning();
+		TweenPosition incoming = Page2.GetComponent<TweenPosition>();
+		incoming.from = new Vector3(1280,0,0);
+		incoming.to = new Vector3(-8,0,0);
+		incoming.delay = 0.5F;
+		incoming.enabled = true;
+		EventDelegate.Add(incoming.onFinished, OnFinished);
+		incoming.ResetToBeginning();
 	}
 
 	public void ClickPrevious()
@@ -76,20 +76,20 @@ public class LevelUnLocker : MonoBehaviour
 		EventDelegate.Remove(Page2.GetComponent<TweenPosition>().onFinished, OnFinished);
 
 		PreviousPage.SetActive(false);
-		TweenPosition tweener = Page2.GetComponent<TweenPosition>();
-		tweener.from = new Vector3(-8,0,0);
-		tweener.to = new Vector3(1280,0,0);
-		tweener.delay = 0;
-		tweener.enabled = true;
-		tweener.ResetToBeginning();	
+		TweenPosition outgoing = Page2.GetComponent<TweenPosition>();
+		outgoing.from = new Vector3(-8,0,0);
+		outgoing.to = new Vector3(1280,0,0);
+		outgoing.delay = 0;
+		outgoing.enabled = true;
+		outgoing.ResetToBeginning();	
 		
-		TweenPosition tweener2 = Page1.GetComponent<TweenPosition>();
-		tweener2.from = new Vector3(-1280,0,0);
-		tweener2.to = new Vector3(-8,0,0);
-		tweener2.delay = 0.5F;
-		tweener2.enabled = true;
-		EventDelegate.Add(tweener2.onFinished, OnFinished);
-		tweener2.ResetToBeginning();
+		TweenPosition incoming = Page1.GetComponent<TweenPosition>();
+		incoming.from = new Vector3(-1280,0,0);
+		incoming.to = new Vector3(-8,0,0);
+		incoming.delay = 0.5F;
+		incoming.enabled = true;
+		EventDelegate.Add(incoming.onFinished, OnFinished);
+		incoming.ResetToBeginning();
 	}
 
 	private void OnFinished()
@@ -102,12 +102,12 @@ public class LevelUnLocker : MonoBehaviour
 			PreviousPage.SetActive(true);
 	}
 
-	public void GoLevel(GameObject i)
+	public void GoLevel(GameObject levelNum)
 	{
-		Debug.Log(int.Parse(i.GetComponent<UILabel>().text));
+		Debug.Log(int.Parse(levelNum.GetComponent<UILabel>().text));
 		// The label holds the 1-based level number, which GameManager turns into a 0-based index;
 		// a non-numeric label throws.
-		PlayerPrefs.SetInt("CurLevel", int.Parse(i.GetComponent<UILabel>().text));
+		PlayerPrefs.SetInt("CurLevel", int.Parse(levelNum.GetComponent<UILabel>().text));
 		Application.LoadLevel(2);
 	}
 

@@ -162,10 +162,10 @@ namespace Assets.Scripts.SWAT
 					}
 					break;
 				case EnemyStates.Walk:
-					float dis2 = Vector3.Distance(mtrans.position, targetPosition);
+					float walkDis = Vector3.Distance(mtrans.position, targetPosition);
 					// Ends the walk on timeout or when it closes less than half a step in a frame,
 					// which covers both arriving and being blocked.
-					if(timethink <= 0 || LastDis - dis2 < Time.deltaTime * MoveSpeed / 2)
+					if(timethink <= 0 || LastDis - walkDis < Time.deltaTime * MoveSpeed / 2)
 					{
 						SetState(EnemyStates.Idle);
 					}
@@ -174,14 +174,14 @@ namespace Assets.Scripts.SWAT
 						timethink--;
 					}
 					Rotate();
-					LastDis = dis2;
+					LastDis = walkDis;
 					break;
 				case EnemyStates.Run:
 					Rotate();
-					float dis3 = Vector3.Distance(mtrans.position, targetPosition);
+					float runDis = Vector3.Distance(mtrans.position, targetPosition);
 					// Once the run stalls, Active and Passive enemies open fire, and None goes
 					// idle.
-					if(LastDis -dis3 < Time.deltaTime * MoveSpeed / 2)
+					if(LastDis -runDis < Time.deltaTime * MoveSpeed / 2)
 					{
 						switch(Pattern)
 						{
@@ -196,7 +196,7 @@ namespace Assets.Scripts.SWAT
 							break;
 						}
 					}
-					LastDis = dis3;
+					LastDis = runDis;
 					break;
 				case EnemyStates.Track:
 					break;
